@@ -4,18 +4,14 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Xml;
-using Fenlalio.CommonLibrary.Alerts;
-using Fenlalio.CommonLibrary.BO;
 using Fenlalio.CommonLibrary.BusinessTransactions;
 using Fenlalio.CommonLibrary.Collections;
 using Fenlalio.CommonLibrary.Common;
-using Fenlalio.CommonLibrary.DAL.OperationResult;
 using Fenlalio.CommonLibrary.DataContract;
 using Fenlalio.CommonLibrary.Entities.Communications;
 using Fenlalio.CommonLibrary.Entities.MarketPlace.Commons;
 using Fenlalio.Communication.Library.DispatcherAgent;
 using Fenlalio.Communication.Library.Enums;
-using Fenlalio.Communication.Library.ExceptionHelper;
 
 namespace Fenlalio.Communication.Library.CreateReplyAnalysisFromInboxEnvelopeAsyncDispatcherAgent
 {
