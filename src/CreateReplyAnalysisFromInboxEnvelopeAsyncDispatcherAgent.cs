@@ -51,7 +51,7 @@ namespace Fenlalio.Communication.Library.CreateReplyAnalysisFromInboxEnvelopeAsy
             // Nothing is rethrown.
             try
             {
-                #region ContenDadaFields
+                #region ContentDataFields
 
                 IEnumerable<long> envIds;
                 bool isExternalProposal;
