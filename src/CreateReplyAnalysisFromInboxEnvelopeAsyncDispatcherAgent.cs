@@ -39,8 +39,7 @@ namespace Fenlalio.Communication.Library.CreateReplyAnalysisFromInboxEnvelopeAsy
             // caller always gets a report.
             if (communicationAddressData == null)
             {
-                string validationErrorMessage = "Recipients not found";
-                this.AddErrorsToDeliveryReportList(deliveryReportList, communicationAddressData, validationErrorMessage);
+                this.AddErrorsToDeliveryReportList(deliveryReportList, communicationAddressData, "Recipients not found");
                 return deliveryReportList;
             }
 
@@ -151,26 +150,22 @@ namespace Fenlalio.Communication.Library.CreateReplyAnalysisFromInboxEnvelopeAsy
            // a NullReferenceException is thrown instead.
            checkContentDataFields(envelops, isExtProp, autoOpened, ppiUI, itemContentDataDocument);
 
-           // InnerXml is used rather than InnerText, so any markup inside the element stays in the
-           // string.
-           var envelopList = itemContentDataDocument["DataFields"][envelops].InnerXml;
-
-
+            // InnerXml is used rather than InnerText, so any markup inside the element stays in the
+            // string.
             // The ids are a comma-separated list, for example "12,15" gives 12 and 15. An empty
             // element splits into one empty entry, which fails conversion. Surrounding whitespace
             // is tolerated by Convert.ToInt64, but an empty entry such as the one after a trailing
             // comma is not.
-            var arr = envelopList.Split(',');
             // Deferred query: conversion only happens when the sequence is enumerated.
-            envIds = arr.Select(e => System.Convert.ToInt64(e));
+            envIds = itemContentDataDocument["DataFields"][envelops].InnerXml.Split(',').Select(e => System.Convert.ToInt64(e));
             // Convert.ToBoolean accepts only "true" or "false", ignoring case and surrounding
             // whitespace. Anything else, such as "1", throws FormatException.
             isExternalProposal = System.Convert.ToBoolean(itemContentDataDocument["DataFields"][isExtProp].InnerXml);
             automaticallyOpened = System.Convert.ToBoolean(itemContentDataDocument["DataFields"][autoOpened].InnerXml);
-            ppi = System.Convert.ToString(itemContentDataDocument["DataFields"][ppiUI].InnerXml);
+            ppi = itemContentDataDocument["DataFields"][ppiUI].InnerXml;
             // This field is not among the ones checked above. If it is absent, the indexer returns
             // null and reading InnerXml throws NullReferenceException.
-            reqUniqueIdentifier = System.Convert.ToString(itemContentDataDocument["DataFields"][requestUniqueIdentifier].InnerXml);
+            reqUniqueIdentifier = itemContentDataDocument["DataFields"][requestUniqueIdentifier].InnerXml;
         }
 
         /// <summary>
